@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using System.Xml;
 using System.Xml.Serialization;
 using OBBEBEX.SESAMInstallationData;
@@ -51,7 +51,7 @@ namespace MainProg
         /// Built from the root of the drive holding the Windows folder, e.g. "C:\" +
         /// "OBBEBEX\Workspaces" gives "C:\OBBEBEX\Workspaces".
         /// </summary>
-        private static string DefaultWorkspacesFolder => new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Windows)).Root.FullName + WorkspacesDefaultFolder;
+        private static string DefaultWorkspacesFolder => new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "/").Root.FullName + WorkspacesDefaultFolder;
 
         internal bool SelectedWorkspacesFolderIsDefault => Equals(_appUserData.SelectedWorkspaceFolder, DefaultWorkspacesFolder);
 

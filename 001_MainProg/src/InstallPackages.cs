@@ -7,7 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using WindowsInstaller;
 
 namespace MainProg
@@ -586,8 +586,11 @@ namespace MainProg
             }
         }
 
+        /// <summary>
+        /// A trailing backslash is doubled so that it does not escape the closing quote.
+        /// </summary>
         internal string GetInstalldirDefaultOrCusomProperty
-        { get { return "INSTALLDIR=\"" + GetInstalldirDefaultOrCusom + "\""; } }
+        { get { return "INSTALLDIR=\"" + GetInstalldirDefaultOrCusom + (GetInstalldirDefaultOrCusom.EndsWith("\\") ? "\\" : "") + "\""; } }
 
         
 

@@ -141,4 +141,23 @@ namespace MainProg.Properties {
     [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter, Inherited = true)]
     public sealed class RazorSectionAttribute : Attribute {
     }
+
+    [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
+    public sealed class UsedImplicitlyAttribute : Attribute {
+    }
+
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class CanBeNullAttribute : Attribute {
+    }
+
+    [AttributeUsage(AttributeTargets.Method | AttributeTargets.Parameter | AttributeTargets.Property | AttributeTargets.Delegate | AttributeTargets.Field, AllowMultiple = false, Inherited = true)]
+    public sealed class NotNullAttribute : Attribute {
+    }
+
+    /// <summary>
+    /// Marks a parameter or method as a path; the view attributes above derive from it.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.Method)]
+    public class PathReferenceAttribute : Attribute {
+    }
 }
