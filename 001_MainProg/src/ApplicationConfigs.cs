@@ -18,6 +18,7 @@ namespace MainProg
     {
         internal static string DialogProductText = "MELVENIX GL - Software Installer";
         internal static string MsiInstallDisplayOption = "/qb";
+        internal static string ProductDataFileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SetupFileNames.ProductData);
 
         private readonly LogEventHandler _logEventHandler;
         internal List<InstallPackages> MelvenixInstPkgs = new List<InstallPackages>();
@@ -38,7 +39,7 @@ namespace MainProg
         internal ApplicationConfigs(LogEventHandler logEventHandler)
         {
             _logEventHandler = logEventHandler;
-            ProdDataFile = new ProductDataFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, SetupFileNames.ProductData));
+            ProdDataFile = new ProductDataFile(ProductDataFileName);
             UserAppSettings = new ApplicationSettingsConfig();
             createdPackageConfiguarion = CreatedPackageConfiguration.Read(Path.Combine(Program.ExeDirParentFolderFullName, SetupFileNames.PackageContents));
         }

@@ -101,7 +101,7 @@ namespace MainProg
         /// <summary>
         /// The installation medium: the folder above the one holding the installer.
         /// </summary>
-        internal static string ExeDirParentFolderFullName => Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).FullName;
+        internal static string ExeDirParentFolderFullName = Directory.GetParent(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)).FullName;
 
         [STAThread]
         private static int Main(string[] args)

@@ -295,6 +295,7 @@ namespace MainProg
                 ThreadDel.RunInstallActionStarted && Program.JobsInQueueQ.Count() == 0 && !ThreadDel.BreakInstallLoop)
             {
                 Close();
+                return;
             }
             // A Stop request only sets the flag. The running job completes, and ThreadFinished
             // then switches the button to Continue or Retry.
