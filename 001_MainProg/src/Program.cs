@@ -176,6 +176,11 @@ namespace MainProg
                 using (new FormApplicationsSelections())
                 {
                 }
+                if (JobsInQueueQ.Count() == 0)
+                {
+                    writeToOutput.WriteLine("Status: No application is selected for install/upgrade");
+                    return 0;
+                }
                 NextDlg = NextDialog.RunInstall;
             }
             else

@@ -6,14 +6,21 @@ set -e
 out=$(realpath -m "${1:?usage: build-medium.sh <outdir>}")
 src=$(dirname "$(realpath "$0")")
 mkdir -p "$out" "$out-previous"
+# wixl makes a new package code on every build; the Package Id of the .wxs is set afterwards, so that a
+# rebuilt medium still holds the packages that were installed from it.
+build() {
+  wixl -a "$3" -o "$2" "$1"
+  msibuild "$2" -s "$(msiinfo suminfo "$2" | sed -n 's/^Subject: //p')" MELVENIX \
+    "$(msiinfo suminfo "$2" | sed -n 's/^Template: //p')" "$(grep -o 'Package Id="[^"]*"' "$1" | cut -d'"' -f2)"
+}
 for wxs in "$src"/*.wxs; do
   name=$(basename "$wxs" .wxs)
   arch=x86
   if grep -q ProgramFiles64Folder "$wxs"; then arch=x64; fi
   mkdir -p "$out/$name"
-  wixl -a $arch -o "$out/$name/$name.msi" "$wxs"
+  build "$wxs" "$out/$name/$name.msi" $arch
 done
-wixl -a x86 -o "$out-previous/HullModeller.msi" "$src/previous/HullModeller.wxs"
+build "$src/previous/HullModeller.wxs" "$out-previous/HullModeller.msi" x86
 dotnet build "$src/RuntimePackSetup/RuntimePackSetup.csproj" -c Release -nologo -v q
 mkdir -p "$out/RuntimePack"
 cp "$src/RuntimePackSetup/bin/Release/net48/RuntimePackSetup.exe" "$out/RuntimePack/"
