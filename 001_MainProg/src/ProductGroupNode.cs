@@ -378,7 +378,7 @@ namespace MainProg
 			// installed or selected", which wins over "any installed or selected".
 			if (_bAllProductsInstalled)
 			{
-				gIcon = BAllProductsInGroupIsAvailable ? (_bAnyProductIsSelectedForInstall ? NodeiconIndex.CheckedBlue : NodeiconIndex.CheckedBlack) : NodeiconIndex.CheckedBluePartly;
+				gIcon = BAllProductsInGroupIsAvailable ? (_bAnyProductIsSelectedForInstall ? NodeiconIndex.CheckedBlack : NodeiconIndex.CheckedBlue) : NodeiconIndex.CheckedBluePartly;
 			}
 			else if (_bAllProductsInstalledOrSelected)
 			{

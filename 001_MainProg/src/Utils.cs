@@ -582,7 +582,7 @@ namespace MainProg
             /// </summary>
             public int NoOfProductsInstallFailed => this._processedItemInQueue.FindAll(o => !o.Success).Count;
 
-            public int NoOfProductsUpgrade => this._processedItemInQueue.FindAll(o => o.Success && o.InstallAction.HasFlag(JobItemInWork.InstallAction.Upgrade)).Count;
+            public int NoOfProductsUpgrade => this._processedItemInQueue.FindAll(o => o.Success && o.InstallAction == JobItemInWork.InstallAction.Upgrade).Count;
 
             public int NoOfProductsDowngrade => this._processedItemInQueue.FindAll(o => o.Success && o.InstallAction.HasFlag(JobItemInWork.InstallAction.Downgrade)).Count;
 

@@ -172,13 +172,13 @@ namespace MainProg.Tests
         /// <summary>
         /// Runs the installer. A timer takes the steps one after the other on the dialog in front,
         /// each step retried until it returns true, and closes any message box, keeping its text in
-        /// Messages. An exception or a minute without end fails the test.
+        /// Messages. An exception, or steps left after 30 seconds, fail the test.
         /// </summary>
         internal static int Run(string[] args, params Func<Form, bool>[] steps)
         {
             var errors = new List<Exception>();
             var next = 0;
-            var end = DateTime.Now.AddMinutes(1);
+            var end = DateTime.Now.AddSeconds(30);
             void Fail(Exception e)
             {
                 errors.Add(e);

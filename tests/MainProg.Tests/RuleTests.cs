@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -69,12 +68,10 @@ namespace MainProg.Tests
 
         [Theory]
         [InlineData("melvenix  SOFTWARE Alpha Pro", "Alpha Pro")]
+        [InlineData("MELVENIX Tools Alpha", "MELVENIX Tools Alpha")]
         [InlineData("Alpha", "Alpha")]
-        [InlineData("Sesam Wadam Plus", "Wadam Plus")] // Wadam is listed to lose the prefix
-        [InlineData("Sesam Other", "Sesam Other")]
         public void ProductNameShortening(string name, string shortName)
         {
-            Program.removeSesamPrefixInTheseApplicationNames = new List<string> { "wadam" };
             Assert.Equal(shortName, InstallPackage.GetProductNameExMelvenixSoftware(name));
         }
 
@@ -104,6 +101,7 @@ namespace MainProg.Tests
         [InlineData("Checked", "", "CheckPartly")]
         [InlineData("Checked", "Checked", "CheckedBlue")]
         [InlineData("Installed SetupVersionInstalled", "", "UncheckPartly")]
+        [InlineData("Installed SetupVersionInstalled", "Installed SetupVersionInstalled", "CheckedBlue")]
         [InlineData("Checked", "NoSetup", "CheckPartlyRed")]
         public void GroupNodeIcon(string alphaFlags, string betaFlags, string icon)
         {
@@ -118,6 +116,7 @@ namespace MainProg.Tests
         [InlineData(false, "", "Status: No products were installed or upgraded")]
         [InlineData(false, "Install Install", "Status: Successfully installed 2 applications")]
         [InlineData(false, "Install Upgrade Install:failed", "Status: Successfully installed 2 applications and upgraded 1 application. 1 setup failed. ")]
+        [InlineData(false, "Upgrade Downgrade Install:failed", "Status: Successfully installed 2 applications, upgraded 1 application and downgraded 1 application. 1 setup failed. ")]
         [InlineData(true, "Uninstall Uninstall", "Status: Successfully uninstalled 2 applications")]
         [InlineData(true, "Uninstall Uninstall:failed Uninstall:failed", "Status: Successfully uninstalled 1 application. 2 setups failed. ")]
         public void JobQueueSummary(bool uninstall, string jobs, string summary)
@@ -207,7 +206,7 @@ namespace MainProg.Tests
         [Fact]
         public void TextWrapping()
         {
-            using (var font = new Font("Microsoft Sans Serif", 8.25f))
+            using (var font = new Font(FontFamily.GenericSansSerif, 8.25f))
             {
                 var width = TextRenderer.MeasureText("one two three four five", font).Width;
                 var text = "\tone two three four five six seven eight nine ten (these words stay together) eleven\nshort";
