@@ -87,20 +87,6 @@ namespace WindowsInstaller
         }
 
         ~MsiDatabase() { if (Handle != IntPtr.Zero) Native.g_object_unref(Handle); }
-
-        /// <summary>
-        /// The first row of a query, or null.
-        /// </summary>
-        internal Record FirstRow(string sql, params string[] parameters)
-        {
-            var view = new MsiView(this, sql);
-            var record = new Record(parameters.Length);
-            for (int i = 0; i < parameters.Length; i++) record[i + 1] = parameters[i];
-            view.Execute(record);
-            var row = view.Fetch();
-            view.Close();
-            return row;
-        }
     }
 
     internal sealed class MsiView : View
@@ -207,11 +193,11 @@ namespace WindowsInstaller
         }
 
         /// <summary>
-        /// A property set in this session, else the package's Property table value, else "".
+        /// A property set in this session, else "".
         /// </summary>
         public string this[string name]
         {
-            get { return properties.TryGetValue(name, out var value) ? value : db.FirstRow("SELECT Value FROM Property WHERE Property = ?", name)?[1] ?? ""; }
+            get { return properties.TryGetValue(name, out var value) ? value : ""; }
             set { properties[name] = value; }
         }
 

@@ -11,7 +11,7 @@ internal static class Program
 {
     private static int Main(string[] args)
     {
-        var words = Words(args).ToList();
+        var words = args.ToList();
         string action = words.Count > 1 ? words[0].ToLowerInvariant() : "";
         if (action == "/x")
         {
@@ -61,13 +61,4 @@ internal static class Program
             return 1619;
         }
     }
-
-    /// <summary>
-    /// Mono splits the command line by shell rules, where the \" ending a value such as
-    /// INSTALLDIR="\OBBEBEX\" is an escaped quote that joins the following words into one argument.
-    /// Such a quote stands for a backslash ending the value, so the argument is split there.
-    /// </summary>
-    private static IEnumerable<string> Words(string[] args) =>
-        args.Select(a => a.Split('"')).SelectMany(parts => parts.Select((part, i) => i < parts.Length - 1 ? part + "\\" : part))
-            .Select(w => w.Trim()).Where(w => w.Length > 0);
 }
