@@ -169,12 +169,16 @@ namespace PET.EngineeringViewModels.Views
         /// <summary>
         /// Picks the grade entry whose SMYS matches the typed value to within 1e-9. Entries 0-6 are
         /// the DNV grades and 7-14 the X grades, in the order they are added in
-        /// InitializeComboBoxs. Any other value selects the last entry, "-". Inserting or
-        /// reordering grade items shifts these indexes.
+        /// InitializeComboBoxs. Any other value, or no number, selects the last entry, "-".
+        /// Inserting or reordering grade items shifts these indexes.
         /// </summary>
         private void txtSMYS_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (Math.Abs(Convert.ToDouble(txtSMYS.Text) - 245) < (1e-9))
+            if (!double.TryParse(txtSMYS.Text, out _))
+            {
+                cboMaterialGrade.SelectedIndex = cboMaterialGrade.Items.Count - 1;
+            }
+            else if (Math.Abs(Convert.ToDouble(txtSMYS.Text) - 245) < (1e-9))
             {
                 cboMaterialGrade.SelectedIndex = 0;
             }
@@ -248,7 +252,11 @@ namespace PET.EngineeringViewModels.Views
         /// </summary>
         private void txtSMTS_LostFocus(object sender, RoutedEventArgs e)
         {
-            if (Math.Abs(Convert.ToDouble(txtSMTS.Text) - 370) < (1e-9))
+            if (!double.TryParse(txtSMTS.Text, out _))
+            {
+                cboMaterialGrade.SelectedIndex = cboMaterialGrade.Items.Count - 1;
+            }
+            else if (Math.Abs(Convert.ToDouble(txtSMTS.Text) - 370) < (1e-9))
             {
                 cboMaterialGrade.SelectedIndex = 0;
             }
@@ -532,16 +540,19 @@ namespace PET.EngineeringViewModels.Views
         /// inputs. val1 is the incidental-to-design ratio times the design pressure, plus the
         /// hydrostatic head of the design fluid over the reference height plus depth. For example,
         /// ratio 1.1, pressure 100, density 1025, height 0 and depth 100 give 1.1*100 +
-        /// 0.00001*1025*9.81*100 = 110 + 10.06 = 120.06.
+        /// 0.00001*1025*9.81*100 = 110 + 10.06 = 120.06. A box that holds no number counts as NaN,
+        /// which the help text shows as "NaN".
         /// </summary>
         private void txtTestRefPressure_GotFocus(object sender, RoutedEventArgs e)
         {
-            var val1 = Convert.ToDouble(txtIncDesPresRatio.Text) * Convert.ToDouble(txtDesignRefPressure.Text) +
-                       0.00001 * Convert.ToDouble(txtDesignMassDens.Text) * 9.81 * (Convert.ToDouble(txtDesignRefHeight.Text) + Convert.ToDouble(txtDepth.Text));
+            double Value(TextBox box) => double.TryParse(box.Text, out var value) ? value : double.NaN;
+
+            var val1 = Value(txtIncDesPresRatio) * Value(txtDesignRefPressure) +
+                       0.00001 * Value(txtDesignMassDens) * 9.81 * (Value(txtDesignRefHeight) + Value(txtDepth));
 
             // val2 is the same head term for the test fluid. It uses the design reference height,
             // not the test reference height, and the same depth.
-            var val2 = 0.00001 * Convert.ToDouble(txtTestMassDens.Text) * 9.81 * (Convert.ToDouble(txtDesignRefHeight.Text) + Convert.ToDouble(txtDepth.Text));
+            var val2 = 0.00001 * Value(txtTestMassDens) * 9.81 * (Value(txtDesignRefHeight) + Value(txtDepth));
 
             SetTxtInfoHelpText(CommonFunctions.GetHelpText(FormName, "txtTestRefPressure", val1, val2));
         }
@@ -635,12 +646,13 @@ namespace PET.EngineeringViewModels.Views
         }
         /// <summary>
         /// Reads the utilisation ratio in result row 3. A value below 1.001 means no arrestor
-        /// dialog is needed; the small margin keeps a ratio of exactly 1 from opening it.
+        /// dialog is needed; the small margin keeps a ratio of exactly 1 from opening it. Without a
+        /// ratio (no result yet) nothing happens.
         /// </summary>
         private void cmdBuckleArrestors_Click(object sender, RoutedEventArgs e)
         {
             double xx;
-            xx = Convert.ToDouble(_txtURatio_3.Text);
+            if (!double.TryParse(_txtURatio_3.Text, out xx)) return;
             if (xx < 1.001)
             {
                 MessageBox.Show("Buckle arrestors not required.");
