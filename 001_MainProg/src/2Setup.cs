@@ -238,9 +238,9 @@ namespace MainProg
 
         internal void SaveSettings()
         {
-            // Writing is skipped once a previous save left the file out of step with the working
-            // copy, unless the working copy now matches the snapshot again.
-            if (!NewAppUserDataSavedInFile && !_appUserData.Equals(_appUserDataReadFromFile))
+            // Writing is skipped while the last save reached the file and the working copy still
+            // matches the snapshot.
+            if (NewAppUserDataSavedInFile && _appUserData.Equals(_appUserDataReadFromFile))
             {
                 return;
             }
@@ -261,7 +261,7 @@ namespace MainProg
                 return;
             }
 
-            // Marks the file as stale, which makes later calls to SaveSettings return early.
+            // Marks the file as stale, so the next call to SaveSettings writes it again.
             NewAppUserDataSavedInFile = false;
         }
 

@@ -8,8 +8,8 @@ namespace MainProg
     /// </summary>
     class BufferedTreeView : TreeView
     {
-        const int TVM_SETEXTENDEDSTYLE = 0x00001112;
-        const int TVM_GETEXTENDEDSTYLE = 0x00001113;
+        const int TVM_SETEXTENDEDSTYLE = 0x0000112C;
+        const int TVM_GETEXTENDEDSTYLE = 0x0000112D;
         const int TVS_EX_DOUBLEBUFFER = 0x0004;
 
         protected override void OnHandleCreated(EventArgs e)

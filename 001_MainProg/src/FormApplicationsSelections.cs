@@ -262,8 +262,8 @@ namespace MainProg
             GetProductGroupsTreeNodes();
             FolderTreeD.SetNewStateOnSubNodes(folderTreeD1.Nodes, true, false, false);
             SaveAllSelectedApplicationsInJobsInQueue();
-            ListBoxdescriptionClear();
             InitializeFolderTreeD1();
+            ListBoxdescriptionClear();
             ListBoxDescriptionXAdd(Color.Black, "No application is selected for install/upgrade.");
             ListBoxdescriptionRefresh();
         }
@@ -594,11 +594,13 @@ namespace MainProg
                     e.Graphics.FillRectangle(theBrush, Rectangle.Inflate(bounds, 0, 0));
                     TextRenderer.DrawText(e.Graphics, e.Node.Text, font, Rectangle.Inflate(bounds, 0, 0), col, Color.Empty, TextFormatFlags.Default);
                     e.Graphics.DrawIcon(((ProductGroupNode) e.Node).ProductGroupIcon, iconlocation);
+                    font.Dispose();
                     return;
                 }
             }
             e.Graphics.FillRectangle(theBrush, Rectangle.Inflate(bounds, 0, 0));
             TextRenderer.DrawText(e.Graphics, e.Node.Text, font, bounds, col, Color.Empty, TextFormatFlags.Default);
+            font.Dispose();
         }
 
         private Rectangle NodeBounds(TreeNode node)
@@ -861,6 +863,11 @@ namespace MainProg
             if (e.KeyCode.Equals(Keys.ControlKey))
             {
                 _controlKeyPressed.ControlKey = true;
+            }
+            else
+            {
+                // A key pressed after Ctrl was let go ends the Ctrl state.
+                _controlKeyPressed.ControlKey = e.Control;
             }
         }
 

@@ -278,6 +278,7 @@ namespace MainProg
 			// These callbacks are wired before any run can start; ThreadDel uses them to update
 			// this page.
 			ThreadDel.m_DelegateGetProcessExitStatus = ThreadDel.GetProcessExitStatus;
+			ThreadDel.m_UpdateJobStatus = ThreadDel.UpdateJobStatus;
 			ThreadDel.m_DelegateGetInstallSummary = GetInstallSummary;
 			ThreadDel.m_DelegateTreadFinished = TreadFinished;
 			ThreadDel.m_DelegateRotateProductIconOnJobList = RotateProductIconOnJobList;
@@ -489,6 +490,7 @@ namespace MainProg
 			if (buttonNext.Text == "Finish" || (ThreadDel.RunInstallActionStarted && (Program.JobsInQueueQ.Count() == 0) && !ThreadDel.BreakInstallLoop))
 			{
 				Close();
+				return;
 			}
 			// While a run is active and not paused, Next acts as Stop. It only sets
 			// BreakInstallLoop, which TreadFinished reads once the current job ends.

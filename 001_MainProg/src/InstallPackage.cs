@@ -223,11 +223,11 @@ namespace MainProg
                         WindowsInstaller.View subview = msiDb.OpenView(@"SELECT Directory_Parent FROM Directory WHERE Directory = '" + target + "'");
                         subview.Execute(null);
                         WindowsInstaller.Record subrecord = subview.Fetch();
+                        subview.Close();
+                        System.Runtime.InteropServices.Marshal.FinalReleaseComObject(subview);
                         if (subrecord != null)
                         {
                             var directoryparent = subrecord[1].Trim();
-                            subview.Close();
-                            System.Runtime.InteropServices.Marshal.FinalReleaseComObject(subview);
 
                             // When the location folder sits directly under INSTALLDIR, INSTALLDIR
                             // is the parent of InstallLocation. For example "C:\Prog\App" gives

@@ -619,16 +619,16 @@ namespace MainProg
             try
             {
                 // The property name is bound as a parameter. If Fetch finds no row, record is
-                // null; the exception is caught, shown and "" is returned, which callers treat as
-                // a missing value.
+                // null; the view is closed first, then the exception is caught, shown and "" is
+                // returned, which callers treat as a missing value.
                 View view = msiDb.MsiDb.OpenView("SELECT * FROM Property WHERE Property = ?");
                 Record queryParameters = Program.Msinstaller.CreateRecord(1);
                 queryParameters.set_StringData(1, getThisPropertyValue);
                 view.Execute(queryParameters);
                 Record record = view.Fetch();
-                string resultProductCode = record.get_StringData(2);
                 view.Close();
                 Marshal.FinalReleaseComObject(view);
+                string resultProductCode = record.get_StringData(2);
                 return resultProductCode;
             }
             catch (Exception ex)
@@ -845,10 +845,10 @@ namespace MainProg
                     var productVersionInThisSetup = get_productVersionInThisSetup();
 
                     if(ProductNamePlatformTwin.Length> 0){
-                        // Find returns null when no product matches the twin name, and the loop
-                        // below then throws; the twin name is only non-empty on a 64-bit OS.
+                        // Find returns null when no product matches the twin name, and there is then
+                        // nothing to compare; the twin name is only non-empty on a 64-bit OS.
                         InstallPackages productInOtherPlatform = Program.AppConfig.MelvenixInstPkgs.Find(o => o.productNameIs(ProductNamePlatformTwin));
-                        foreach (InstallPackage ip in productInOtherPlatform.InstalledPackages)
+                        foreach (InstallPackage ip in productInOtherPlatform?.InstalledPackages ?? new List<InstallPackage>())
                         {
                             // Only the twin's installed versions are compared, so a newer copy on
                             // the other platform sets its own flag and leaves

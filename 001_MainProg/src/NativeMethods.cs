@@ -31,8 +31,8 @@ namespace MainProg
             {
                 // Output stream
                 var standardOutput = Console.OpenStandardOutput();
-                // The writer is created before attaching, so output goes to the standard output
-                // handle that existed at startup.
+                // The writer on the standard output that existed at startup is replaced once the
+                // process has attached to the parent console.
                 Program.StdOutWriter = new StreamWriter(standardOutput) { AutoFlush = true };
 
                 // Attach to parent console
@@ -43,6 +43,7 @@ namespace MainProg
                     AttachedToConsole = AttachConsole(-1); // attach to parent process console
                     if (AttachedToConsole)
                     {
+                        Program.StdOutWriter = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true };
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
                     }
@@ -66,7 +67,7 @@ namespace MainProg
                 if (disposing)
                 {
                     // Release the console output writer
-                    ConsoleNewLine();
+                    if (AttachedToConsole) ConsoleNewLine();
                     Program.StdOutWriter.Dispose();
                 }
 

@@ -130,6 +130,7 @@ namespace MainProg
                     {
                         process.WaitForExit();
                         this.GetProcessExitStatus(process.ExitCode, lastJobForThisProduct, applicationToInstall.Install);
+                        process.Dispose();
                     }
                 }
                 if (lastJobForThisProduct)

@@ -363,8 +363,8 @@ namespace MainProg
             }
 
             /// <summary>
-            /// Returns 0 for equal jobs, 1 when the other object is not a JobInQueue and -1
-            /// otherwise.
+            /// Orders jobs by category, then product index, then product name; 1 when the other
+            /// object is not a JobInQueue.
             /// </summary>
             public int CompareTo(object other)
             {
@@ -390,13 +390,13 @@ namespace MainProg
                                 return 0;
                             }
 
-                            return -1;
+                            return string.Compare(this.ProductNameInThisSetup, otherInstallPkg.ProductNameInThisSetup, StringComparison.Ordinal);
                         }
 
-                        return -1;
+                        return this.ProductIndex.CompareTo(otherInstallPkg.ProductIndex);
                     }
 
-                    return -1;
+                    return this.ProdCategory.CompareTo(otherInstallPkg.ProdCategory);
                 }
 
                 return 1;
@@ -450,7 +450,7 @@ namespace MainProg
                 if (_jobInQueue != null && _processedItemInQueue.Count > 0)
                 {
                     _jobInQueue.Insert(0, _processedItemInQueue.Last());
-                    _processedItemInQueue.Remove(_processedItemInQueue.Last());
+                    _processedItemInQueue.RemoveAt(_processedItemInQueue.Count - 1);
                 }
             }
 

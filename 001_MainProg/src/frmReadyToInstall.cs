@@ -665,7 +665,7 @@ namespace MainProg
             {
                 productNameAndInstallStatus.Add(new FormApplicationsSelections.DescriptionListBoxItem(Info.NodeColor(), "\t" + InstallPackagesInfo.InstnewPackage[0].ProductNameInThisSetupIncludingVersion + Info.UpgradeStatusValueString(), FontStyle.Regular, FormApplicationsSelections.Fontscale));
             }
-            else if (InstallPackagesInfo.InstalledPackages.Count == 1 && InstallPackagesInfo.InstnewPackage.Count > 0)
+            else if (InstallPackagesInfo.InstalledPackages.Count == 1 && InstallPackagesInfo.InstnewPackage.Count == 0)
             {
                 productNameAndInstallStatus.Add(new FormApplicationsSelections.DescriptionListBoxItem(Info.NodeColor(), "\t" + InstallPackagesInfo.InstalledPackages[0].ProductNameInThisSetupIncludingVersion, FontStyle.Regular, FormApplicationsSelections.Fontscale));
             }

@@ -87,14 +87,16 @@ namespace MainProg
                                 processExitCode = process.ExitCode;
                             }
                         }
-                        //processed, get exitcode
+                        //processed, get exitcode; also of a process that exited before the loop began
+                        if (process != null) processExitCode = process.ExitCode;
                         m_form.Invoke(m_td.m_DelegateGetProcessExitStatus, processExitCode, haveErrors, m_td.JobItemInWork.Install);
+                        process?.Dispose();
                     }
                 }
                 catch (Exception e)
                 {
                     // Falls back to a message box when the form cannot take the status update.
-                    if (m_form.IsAccessible) m_form.Invoke(m_td.m_UpdateJobStatus, m_td.JobItemInWork.JobProductNameThisSetup + ", install failed: " + e.Message);
+                    if (m_form.IsHandleCreated) m_form.Invoke(m_td.m_UpdateJobStatus, m_td.JobItemInWork.JobProductNameThisSetup + ", install failed: " + e.Message);
                     else MessageBox.Show(e.Message);
                 }
                 // Leaves the remaining commands of this job unrun once space ran out.

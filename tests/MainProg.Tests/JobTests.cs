@@ -49,7 +49,16 @@ namespace MainProg.Tests
         {
             var status = new List<string>();
             List<string> description = null;
+            var showAll = new List<bool>();
             void Status(FormApplicationsSelections f) => status.Add(Field<Label>(f, "StatusLabel").Text + " | " + Program.JobsInQueueQ.Count());
+            // Ctrl pressed and let go alone, then a plain A; then Ctrl+A, which shows all groups.
+            void Press(FormApplicationsSelections f, Keys first, Keys second, char pressed)
+            {
+                Call(f, "FormApplicationsSelections_KeyDown", f, new KeyEventArgs(first));
+                Call(f, "FormApplicationsSelections_KeyDown", f, new KeyEventArgs(second));
+                Call(f, "FormApplicationsSelections_KeyPress", f, new KeyPressEventArgs(pressed));
+                showAll.Add(Program.AppConfig.ShowAllInstallingProductGroups);
+            }
 
             Run(NoArguments,
                 On<FormLicenseConfiguration>(f => Click(f, "buttonNext")),
@@ -71,6 +80,8 @@ namespace MainProg.Tests
                     Status(f);
                     f.folderTreeD1.SelectedNode = Node(f.folderTreeD1.Nodes, "Hull Tools");
                     description = Lines(f);
+                    Press(f, Keys.ControlKey | Keys.Control, Keys.A, 'a');
+                    Press(f, Keys.ControlKey | Keys.Control, Keys.A | Keys.Control, '\u0001');
                     Click(f, "buttonCancel");
                 }));
 
@@ -85,6 +96,7 @@ namespace MainProg.Tests
             Assert.Contains(description, l => l.StartsWith("\tAlpha 2.0.0 ("));
             Assert.Contains(description, l => l.StartsWith("\tBeta 1.5.0 ("));
             Assert.DoesNotContain(description, l => l.Contains("Wave"));
+            Assert.Equal(new[] { false, true }, showAll);
         }
 
         [Fact]
@@ -110,6 +122,8 @@ namespace MainProg.Tests
             Assert.Equal(1, exitCode);
             Assert.Equal("Status: Successfully installed 3 applications. 1 setup failed. ", status);
             Assert.Contains(nodes, n => n.StartsWith("Beta, Installation failed, return code: "));
+            // Jobs run by category, then in the order of the product data.
+            Assert.Equal(new[] { "Alpha", "Beta", "Wave", "Common" }, nodes.Select(n => n.Split(',')[0]));
             Assert.True(IsInstalled("Alpha") && IsInstalled("Common") && IsInstalled("Wave"));
             Assert.False(IsInstalled("Beta"));
         }
@@ -120,6 +134,7 @@ namespace MainProg.Tests
             Msiexec("/i \"" + Msi("Alpha") + "\" /qn");
             Msiexec("/i \"" + Msi("Common") + "\" /qn");
             string status = null;
+            FormUninstall form = null;
 
             var exitCode = Run(NoArguments,
                 On<FormMaintenanceSelection>(f =>
@@ -139,11 +154,14 @@ namespace MainProg.Tests
                 On<FormUninstall>(f =>
                 {
                     status = f.labelMessage.Text;
+                    form = f;
                     Click(f, "buttonNext");
                 }));
 
             Assert.Equal(0, exitCode);
             Assert.Equal("Status: Successfully uninstalled 2 applications", status);
+            // Finish only closes: it starts no new run.
+            Assert.Equal(status, form.labelMessage.Text);
             Assert.False(IsInstalled("Alpha") || IsInstalled("Common"));
         }
 
@@ -166,6 +184,8 @@ namespace MainProg.Tests
         {
             string[] folders = { Path.Combine(Root, "x32"), Path.Combine(Root, "x64"), Path.Combine(Root, "ws") };
             TextBox Box(Form f, int i) => Field<TextBox>(f, new[] { "textBoxFolder32Bits", "textBoxFolder64Bits", "textBoxWorkspaceFolder" }[i]);
+            // A file where the settings folder goes makes a save fail.
+            var settings = Path.Combine(Root, "xdg");
 
             Run(NoArguments,
                 On<FormLicenseConfiguration>(f =>
@@ -178,11 +198,24 @@ namespace MainProg.Tests
                 On<FormLicenseConfiguration>(f =>
                 {
                     Box(f, 1).Text = folders[1];
+                    Directory.Delete(settings);
+                    File.WriteAllText(settings, "");
+                    Click(f, "buttonNext");
+                }),
+                On<FormApplicationsSelections>(f =>
+                {
+                    File.Delete(settings);
+                    Directory.CreateDirectory(settings);
+                    Click(f, "buttonBack");
+                }),
+                On<FormLicenseConfiguration>(f =>
+                {
                     Box(f, 2).Text = folders[2];
                     Click(f, "buttonNext");
                 }),
                 On<FormApplicationsSelections>(f => Click(f, "buttonCancel")));
-            Assert.Equal(new[] { "You cannot use the same folder for 32 and 64 bits applications" }, Messages);
+            Assert.Equal(2, Messages.Count);
+            Assert.Equal("You cannot use the same folder for 32 and 64 bits applications", Messages[0]);
 
             string[] shown = null;
             Run(NoArguments, On<FormLicenseConfiguration>(f =>
