@@ -106,6 +106,7 @@ namespace MainProg.Tests
             Directory.CreateDirectory(Path.Combine(Store, ProductCode("Beta") + ".txt"));
             string status = null;
             string[] nodes = null;
+            FormReadyToInstall form = null;
 
             var exitCode = Run(NoArguments,
                 On<FormLicenseConfiguration>(f => Click(f, "buttonNext")),
@@ -116,11 +117,14 @@ namespace MainProg.Tests
                 {
                     status = f.textBoxStatusInstall.Text;
                     nodes = Field<TreeView>(f, "bufferedTreeViewProductsToInstallStatus").Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                    form = f;
                     Click(f, "buttonStartAction");
                 }));
 
             Assert.Equal(1, exitCode);
             Assert.Equal("Status: Successfully installed 3 applications. 1 setup failed. ", status);
+            // Finish only closes: it starts no new run.
+            Assert.Equal(status, form.textBoxStatusInstall.Text);
             Assert.Contains(nodes, n => n.StartsWith("Beta, Installation failed, return code: "));
             // Jobs run by category, then in the order of the product data.
             Assert.Equal(new[] { "Alpha", "Beta", "Wave", "Common" }, nodes.Select(n => n.Split(',')[0]));
