@@ -7,12 +7,12 @@ set -e
 root=$(dirname "$(dirname "$(realpath "$0")")")
 out=$(realpath -m "${MELVENIX_MEDIUM:-/tmp/melvenix-medium}")
 
-dotnet build "$root/001_MainProg/MainProg.csproj" -c Release -nologo -v q
+dotnet build "$root/MainProg/MainProg.csproj" -c Release -nologo -v q
 dotnet build "$root/stubs/msiexec/msiexec.csproj" -c Release -nologo -v q
 "$root/stubs/medium/build-medium.sh" "$out"
 rm -rf "$out/Installer"
 mkdir -p "$out/Installer"
-cp -r "$root/001_MainProg/bin/Release/net48/." "$out/Installer/"
+cp -r "$root/MainProg/bin/Release/net48/." "$out/Installer/"
 
 export PATH="$root/stubs/msiexec/bin/Release/net48:$PATH"
 export WINDOWS_INSTALLER_STORE="${WINDOWS_INSTALLER_STORE:-$out-store}"
